@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+
+namespace KiwiInstaller.DataAccess
+{
+    class Kiwi
+    {
+        SqlConnection KiwiConnection;
+        internal object SQL1Col(string sql)
+        {
+            List<object> list = new List<object>();
+            try
+            {
+                KiwiConnection = ConnectionManager.openKiwi();
+
+                try
+                {
+                    SqlCommand cmd;
+                    cmd = new SqlCommand(
+                        sql,
+                        KiwiConnection);
+                    cmd.CommandTimeout = 0;
+                    SqlDataReader lector_cuentas = cmd.ExecuteReader();
+                    if (lector_cuentas.HasRows)
+                    {
+
+                        while (lector_cuentas.Read())
+                        {
+                            list.Add(lector_cuentas[0]);
+                        }
+                    }
+
+                }
+                catch (Exception e)
+                {
+                    throw new Exception("Error en la consulta.", e);
+                }
+                ConnectionManager.closeKiwi(KiwiConnection);
+
+
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Management.Automation;
+using System.Windows.Forms;
+
+namespace KiwiInstaller
+{
+    class InstallDataGateway : PowerShellCommand
+    {
+        public InstallDataGateway(byte[] receiver) : base(receiver)
+        {
+        }
+                
+        public override object Execute(MainContext context)
+        {
+            _context = context;
+
+            if (string.IsNullOrWhiteSpace(context.HostName))
+                throw new ArgumentNullException("hostName");
+
+            // GetFullPath(".") resolves against the current working directory, which may differ
+            // from the executable's folder.
+            string strWorkPath = Path.GetFullPath(".");
+
+            try
+            {
+                using (PowerShell PowerShellInstance = PowerShell.Create())
+                {
+                    PowerShellInstance.AddScript(LoadScript());
+                    PowerShellInstance.AddParameter("path", strWorkPath);
+
+                    PowerShellInstance.Streams.Progress.DataAdded += Progress_DataAdded;
+
+                    Collection<PSObject> psOutput = PowerShellInstance.Invoke();
+                    // Returns the first output as text. With no output, psOutput[0] throws
+                    // ArgumentOutOfRangeException, and HadErrors is not checked.
+                    return psOutput[0].ToString();
+                }
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+        }
+
+        public void Progress_DataAdded(object sender, DataAddedEventArgs e)
+        {
+            {
+                // Trigger when PowerShell Script set odd values.
+                var addedValue = ((PSDataCollection<ProgressRecord>)sender)[e.Index];
+                // Keeps only the Activity of the newest progress record, replacing the earlier
+                // text.
+                _context.OutPut = addedValue.Activity;
+            }
+        }
+    }
+}

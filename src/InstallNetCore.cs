@@ -1,0 +1,50 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Management.Automation;
+
+namespace KiwiInstaller
+{
+    class InstallNetCore : PowerShellCommand
+    {
+        public InstallNetCore(byte[] receiver) : base(receiver)
+        {
+        }
+
+        public override object Execute(MainContext context)
+        {
+            _context = context;
+
+            if (string.IsNullOrWhiteSpace(context.HostName))
+                throw new ArgumentNullException("hostName");
+
+            // "." resolves against the current working directory, and the script receives that
+            // directory as its path parameter.
+            string strWorkPath = Path.GetFullPath(".");
+
+            using (PowerShell PowerShellInstance = PowerShell.Create())
+            {
+                PowerShellInstance.AddScript(LoadScript());                
+                PowerShellInstance.AddParameter("path", strWorkPath);
+
+                PowerShellInstance.Streams.Progress.DataAdded += Progress_DataAdded;
+
+                Collection<PSObject> psOutput = PowerShellInstance.Invoke();
+                // Returns the first output as text. With no output, psOutput[0] throws
+                // ArgumentOutOfRangeException, and HadErrors is not checked.
+                return psOutput[0].ToString();
+            }
+        }
+
+        public void Progress_DataAdded(object sender, DataAddedEventArgs e)
+        {
+            {
+                // Trigger when PowerShell Script set odd values.
+                var addedValue = ((PSDataCollection<ProgressRecord>)sender)[e.Index];
+                // Keeps only the Activity of the newest progress record, replacing the earlier
+                // text.
+                _context.OutPut = addedValue.Activity;
+            }
+        }
+    }
+}
