@@ -549,7 +549,7 @@ namespace KiwiInstaller
 
         protected override void ApplyComplete(object sender, WizardPageConfirmEventArgs e)
         {
-            MainPage.ConfigurationOnPagePostAction(CurrentPage, error: false);
+            MainPage.ConfigurationOnPagePostAction(CurrentPage, suppress: false);
             CurrentPage.AllowCancel = true;
             _applied = true;
             MainPage.LimpiarRam();

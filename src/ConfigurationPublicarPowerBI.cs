@@ -350,8 +350,8 @@ namespace KiwiInstaller
                             .Equals(userAdm.Name.ToLower())).ToList().Count > 0)
                     {
                         //Si está, vemos si hay que modificar los permisos
-                        if (!usuariosWorkspace.Where(m => m.principalType.Equals("User") && m.emailAddress.ToLower()
-                                .Equals(userAdm.Name.ToLower()) && m.groupUserAccessRight.Equals("Admin")).ToList().Count > 0)
+                        if (!(usuariosWorkspace.Where(m => m.principalType.Equals("User") && m.emailAddress.ToLower()
+                                .Equals(userAdm.Name.ToLower()) && m.groupUserAccessRight.Equals("Admin")).ToList().Count > 0))
                             //Si hay que modificarlos, modificamos los permisos del usuario como administrador
                             ModificarPermisosUsuarioAdministrador(api, area, userAdm);
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -10,7 +11,7 @@ namespace KiwiInstaller.Clases
     public static class AppConfig
     {
         private static readonly string[] listaURL = { "https://www.licencias.example", "https://www.licencias-respaldo.example" };
-        private static string url = "https://www.licencias.example";
+        private static string url = ConfigurationManager.AppSettings["UrlServidorLicencias"] ?? "https://www.licencias.example";
 
         /// <summary>
         /// Obtiene la URL de la API.

@@ -7,7 +7,7 @@ namespace KiwiInstaller.DataAccess
     class Kiwi
     {
         SqlConnection KiwiConnection;
-        internal object SQL1Col(string sql)
+        internal List<object> SQL1Col(string sql)
         {
             List<object> list = new List<object>();
             try
