@@ -1,5 +1,6 @@
 // Stand-in for the Sage 200c connector: reads the Sage installation's data from the settings file
-// Sage.ES.S200c.PowerBI.json beside this assembly and writes back each value that is set.
+// Sage.ES.S200c.PowerBI.json beside the program and writes back each value that is set.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -8,7 +9,7 @@ namespace Sage.ES.S200c.PowerBI
 {
     public class Connector
     {
-        internal static readonly string Fichero = Path.Combine(Path.GetDirectoryName(typeof(Connector).Assembly.Location), "Sage.ES.S200c.PowerBI.json");
+        internal static readonly string Fichero = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sage.ES.S200c.PowerBI.json");
 
         public string GetCustomerCode() => Leer("CustomerCode");
         public string GetVersion() => Leer("Version");
