@@ -72,6 +72,8 @@ namespace KiwiInstaller
                 MainPage.txtTenantID.Enabled = true;
                 
                 CurrentPage.AllowNext = true;
+                MainPage.ConfigurationOnPagePostAction(CurrentPage, false);
+                return;
             }
             else
             {
@@ -107,8 +109,7 @@ namespace KiwiInstaller
 
          
             
-            // This runs on both branches, so _applied is set even after a failed check. The next
-            // Enter unlocks the fields.
+            // Only a page whose data was kept is marked done; the next Enter unlocks the fields.
             ApplyComplete(sender, e);
         }
 
