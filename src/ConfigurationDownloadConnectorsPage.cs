@@ -68,10 +68,7 @@ namespace KiwiInstaller
         protected override void ApplyCommit(object sender, WizardPageConfirmEventArgs e)
         {
             if (!_applied)
-            {
-                MainPage.ConfigurationOnPagePreAction(CurrentPage, e);
-                MainPage.BeginInvoke(new InvokeDelegate(ExecuteOperations), sender, e);
-            }
+                base.ApplyCommit(sender, e);
         }
 
         protected override void ApplyComplete(object sender, WizardPageConfirmEventArgs e)
