@@ -26,6 +26,7 @@ namespace KiwiInstaller.Tests
         public Asistente()
         {
             ConfigurationWizard._finalPage = false;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Wizard = new ConfigurationWizard();
             cerrador.Tick += (s, e) =>
             {
@@ -43,6 +44,22 @@ namespace KiwiInstaller.Tests
         public WizardPage Pagina(string nombre) => Campo<WizardPage>(Wizard, nombre);
 
         public T Control<T>(string nombre) => Campo<T>(Wizard, nombre);
+
+        /// <summary>
+        /// The page class that the wizard joined to the page, found through its Commit handler.
+        /// </summary>
+        public T Logica<T>(string pagina) =>
+            ((Delegate)typeof(WizardPage).GetField("Commit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Pagina(pagina)))
+                .GetInvocationList().Select(d => d.Target).OfType<T>().Single();
+
+        public void Poner(object objeto, string campo, object valor) =>
+            objeto.GetType().GetField(campo, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(objeto, valor);
+
+        public void Llamar(object objeto, string metodo, params object[] argumentos)
+        {
+            objeto.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objeto, argumentos);
+            Procesar();
+        }
 
         public static T Campo<T>(object objeto, string nombre) =>
             (T)objeto.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(objeto);
@@ -86,7 +103,8 @@ namespace KiwiInstaller.Tests
         {
             cerrador.Stop();
             ConfigurationWizard._finalPage = true;
-            Wizard.Close();
+            if (!Wizard.IsDisposed)
+                Wizard.Close();
             Wizard.Dispose();
             Procesar();
         }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -5,6 +6,11 @@ namespace KiwiInstaller.Tests
 {
     public class InicioTests
     {
+        public InicioTests()
+        {
+            Servicios.Ajustes();
+        }
+
         [Fact]
         public void ElAsistenteAbreEnSuPrimeraPaginaConLasOcho()
         {
@@ -19,6 +25,55 @@ namespace KiwiInstaller.Tests
                 Assert.True(asistente.Wizard.lblIntro.Visible);
                 Assert.True(asistente.Boton("Siguiente").Visible);
             }
+        }
+
+        [Fact]
+        public void SalirPideConfirmacionYNoCierraMientrasCorreUnPaso()
+        {
+            using (var asistente = new Asistente { Respuesta = System.Windows.Forms.DialogResult.No })
+            {
+                asistente.Boton("Cancelar").PerformClick();
+                asistente.Procesar();
+                Assert.Equal(new[] { "¿Está seguro que quiere salir de la instalación?" }, asistente.Mensajes);
+                Assert.True(asistente.Wizard.Visible);
+
+                asistente.Wizard.ConfigurationOnPagePreAction(asistente.Wizard.InitPage);
+                asistente.Wizard.Close();
+                asistente.Procesar();
+                Assert.Single(asistente.Mensajes);
+                Assert.True(asistente.Wizard.Visible);
+
+                asistente.Wizard.ConfigurationOnPagePostAction(asistente.Wizard.InitPage);
+                asistente.Respuesta = System.Windows.Forms.DialogResult.Yes;
+                asistente.Wizard.Close();
+                asistente.Procesar();
+                Assert.Equal(2, asistente.Mensajes.Count);
+                Assert.False(asistente.Wizard.Visible);
+            }
+        }
+
+        [Fact]
+        public void LosAjustesGuardadosSeCarganYLosVaciosVuelvenASuValorPorDefecto()
+        {
+            string fichero = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "configuredSettings.json");
+            File.Delete(fichero);
+            var porDefecto = ConfiguredSettings.Load();
+            Assert.Equal(@"C:\LORVOTIX", porDefecto.AppPath);
+            Assert.Equal(Properties.Resources.ApiUrlDefault, porDefecto.InternalUrl);
+            Assert.Equal("Sage", porDefecto.Database);
+
+            porDefecto.Server = "sqlsage";
+            porDefecto.ClientId = "cliente";
+            porDefecto.Database = "";
+            porDefecto.Account = "cuenta";
+            porDefecto.Save();
+            var cargados = ConfiguredSettings.Load();
+            File.Delete(fichero);
+
+            Assert.Equal("sqlsage", cargados.Server);
+            Assert.Equal("cliente", cargados.ClientId);
+            Assert.Equal("Sage", cargados.Database);
+            Assert.Null(cargados.Account);
         }
     }
 }
