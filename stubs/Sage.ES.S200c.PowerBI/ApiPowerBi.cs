@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Data.Common;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -99,28 +100,23 @@ namespace Sage.ES.S200c.PowerBI
         public void ModificarUsuarioEnWorkspace(string email, string permiso, string groupId) =>
             Enviar("PUT", $"/groups/{groupId}/users", Usuario(email, permiso, "User"));
 
-        public void ModificarParametros(string groupId, List<Tuple<string, string>> parametros)
-        {
-            var cambios = new JObject { ["updateDetails"] = new JArray(parametros.Select(p => new JObject { ["name"] = p.Item1, ["newValue"] = p.Item2 })) };
-            foreach (var dataset in Datasets(groupId))
-                Enviar("POST", $"/groups/{groupId}/datasets/{dataset}/Default.UpdateParameters", cambios.ToString());
-        }
+        public void ModificarParametros(string datasetId, List<Tuple<string, string>> parametros) =>
+            Enviar("POST", $"/datasets/{datasetId}/Default.UpdateParameters",
+                new JObject { ["updateDetails"] = new JArray(parametros.Select(p => new JObject { ["name"] = p.Item1, ["newValue"] = p.Item2 })) }.ToString());
 
-        public void RefreshDataset(string groupId)
-        {
-            foreach (var dataset in Datasets(groupId))
-                Enviar("POST", $"/groups/{groupId}/datasets/{dataset}/refreshes", "");
-        }
+        public void RefreshDataset(string datasetId) => Enviar("POST", $"/datasets/{datasetId}/refreshes", "");
 
-        public void configureDatagateways(string cadenaConexion, Hashtable workspaces)
+        /// <summary>
+        /// Points the data source of the dataset of each id at the server and database of the connection string.
+        /// </summary>
+        public void configureDatagateways(string cadenaConexion, Hashtable ids)
         {
-            var gateway = (string)Valores(Enviar("GET", "/gateways")).First()["id"];
-            foreach (string groupId in workspaces.Values)
-                foreach (var dataset in Datasets(groupId))
-                    Enviar("POST", $"/groups/{groupId}/datasets/{dataset}/Default.BindToGateway", new JObject { ["gatewayObjectId"] = gateway }.ToString());
+            var conexion = new DbConnectionStringBuilder { ConnectionString = cadenaConexion };
+            var origen = new JObject { ["server"] = (string)conexion["Data Source"], ["database"] = (string)conexion["Initial Catalog"] };
+            foreach (string datasetId in ids.Values)
+                Enviar("POST", $"/datasets/{datasetId}/Default.UpdateDatasources",
+                    new JObject { ["updateDetails"] = new JArray(new JObject { ["connectionDetails"] = origen }) }.ToString());
         }
-
-        private IEnumerable<string> Datasets(string groupId) => Valores(Enviar("GET", $"/groups/{groupId}/datasets")).Select(d => (string)d["id"]);
 
         private void Importar(string fichero, string nombre, string groupId, string conflicto)
         {
