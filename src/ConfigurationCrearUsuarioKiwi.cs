@@ -52,6 +52,7 @@ namespace KiwiInstaller
                 MainPage.textBoxUsuarioSql.ReadOnly = false;
                 MainPage.textBoxPasswordSql.ReadOnly = false;
                 CurrentPage.AllowNext = true;
+                MainPage.ConfigurationOnPagePostAction(CurrentPage, false);
                 return;
             }
 

@@ -44,6 +44,7 @@ namespace KiwiInstaller.Tests
                 Assert.True(asistente.Wizard.textBoxPasswordSql.Enabled && !asistente.Wizard.textBoxPasswordSql.ReadOnly);
                 Assert.False(asistente.Wizard.lbl_UserKiwi.Visible);
                 Assert.Same(asistente.Pagina("crearUsuarioKiwi"), asistente.PaginaVisible);
+                Assert.True(asistente.Boton("Cancelar").Enabled);
 
                 asistente.Wizard.textBoxPasswordSql.Text = Servicios.Administrador.Password;
                 asistente.Siguiente();
