@@ -38,6 +38,7 @@ namespace KiwiInstaller.Tests
                 string zip = Path.Combine(Servicios.Licencias, ruta);
                 Directory.CreateDirectory(Path.GetDirectoryName(zip));
                 File.Delete(zip);
+                File.Delete(Path.Combine(Servicios.SagePowerBI, carpeta, "fuera.txt"));
                 using (var archivo = ZipFile.Open(zip, ZipArchiveMode.Create))
                 {
                     using (var escritor = new StreamWriter(archivo.CreateEntry("leeme.txt").Open()))
@@ -54,9 +55,11 @@ namespace KiwiInstaller.Tests
             descarga.GuardarSincronizador();
 
             foreach (var (_, carpeta) in zips)
+            {
                 Assert.Equal(carpeta, File.ReadAllText(Path.Combine(Servicios.SagePowerBI, carpeta, "leeme.txt")));
+                Assert.False(File.Exists(Path.Combine(Servicios.SagePowerBI, carpeta, "fuera.txt")));
+            }
             Assert.False(File.Exists(Path.Combine(Servicios.SagePowerBI, "fuera.txt")));
-            Assert.False(File.Exists(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), "fuera.txt")));
         }
     }
 }
