@@ -1,7 +1,6 @@
 using AeroWizard;
 using System;
 using System.Diagnostics;
-using System.IO;
 
 namespace KiwiInstaller
 {
@@ -39,10 +38,7 @@ namespace KiwiInstaller
                 string inicio = $"{hora % 12 + (pm ? 12 : 0):00}:00";
 
                 // Los mismos programas, y en el mismo orden, que la primera actualización de la última página
-                string carpeta = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\SagePowerBI");
-                string actualizador = Path.Combine(carpeta, @"Actualizador\actualizador.exe");
-                string conector = Path.Combine(carpeta, @"conector\KiwiSage.exe");
-                string comando = $"cmd /c \"\"{actualizador}\" & \"{conector}\"\"";
+                string comando = $"cmd /c \"\"{ConfigurationWizard.actualizadorPath}\" & \"{ConfigurationWizard.conectorPath}\"\"";
 
                 CrearTarea($"/Create /F /SC DAILY /TN \"{NombreTarea}\" /ST {inicio} /TR \"{comando.Replace("\"", "\\\"")}\"");
 

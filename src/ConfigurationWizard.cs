@@ -211,11 +211,12 @@ namespace KiwiInstaller
             Process.Start("https://help.example/powerbi-documentacion/-/knowledge_base/powerbi-kiwi/asignando-permisos-en-azure");
         }
 
+        // The programs of the first update, which the daily scheduled task runs too.
+        internal static readonly string actualizadorPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\SagePowerBI\Actualizador\actualizador.exe");
+        internal static readonly string conectorPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\SagePowerBI\conector\KiwiSage.exe");
+
         private void backgroundWorker1_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            string actualizadorPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\SagePowerBI\Actualizador\actualizador.exe");
-            string conectorPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Sage\SagePowerBI\conector\KiwiSage.exe");
-
 
             // The connector starts only after the updater has exited. Both waits block this worker
             // thread, not the UI thread.
