@@ -152,11 +152,11 @@ namespace KiwiInstaller
             }
             catch (SqlException ex)
             {
-                Console.WriteLine("Error de SQL: " + ex.Message);
+                throw new Exception("Error de SQL: " + ex.Message, ex);
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Ocurrió un error: " + ex.Message);
+                throw new Exception("Ocurrió un error: " + ex.Message, ex);
             }
             finally
             {
@@ -188,11 +188,11 @@ namespace KiwiInstaller
             }
             catch (SqlException ex)
             {
-                Console.WriteLine("Error de SQL: " + ex.Message);
+                throw new Exception("Error de SQL: " + ex.Message, ex);
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Ocurrió un error: " + ex.Message);
+                throw new Exception("Ocurrió un error: " + ex.Message, ex);
             }
             finally
             {
@@ -231,11 +231,11 @@ namespace KiwiInstaller
             }
             catch (SqlException ex)
             {
-                Console.WriteLine("Error de SQL: " + ex.Message);
+                throw new Exception("Error de SQL: " + ex.Message, ex);
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Ocurrió un error: " + ex.Message);
+                throw new Exception("Ocurrió un error: " + ex.Message, ex);
             }
             finally
             {
@@ -274,6 +274,8 @@ namespace KiwiInstaller
             // Inicia un array caracteres de 15 dígitos tomando los dígitos de customerCode
             char[] outputCharArray = new char[15];
             char[] inputCharArray = customerCode.ToCharArray();
+            if (inputCharArray.Length == 0)
+                throw new ApplicationException("No se ha encontrado el código de cliente de Sage.");
 
             // Rellena los caracteres de la contraseña
             for (int i = 0; i < outputCharArray.Length; i++)

@@ -5,7 +5,8 @@ namespace KiwiInstaller
 {
      /// <summary>
      /// Static helper holding two shared connections, one for OpenConnection and one for
-     /// OpenConnection2. Each is created on first use and reused after that.
+     /// OpenConnection2. Each is created on first use and reused after that; each open takes the
+     /// credentials that its overload gives.
      /// </summary>
      class ConnectionManager
     {
@@ -16,13 +17,13 @@ namespace KiwiInstaller
 
         public static SqlConnection OpenConnection()
         {
-            // The connection string is fixed when the object is first created. Later calls reuse
-            // the same object and its original credentials.
+            // The object is created once; the connector's connection string is set again on each
+            // open, so credentials given to the other overload before do not stay.
             if (sageConnection == null)
             {
                 sageConnection = new SqlConnection();
-                sageConnection.ConnectionString = GetConnectionString();
             }
+            sageConnection.ConnectionString = GetConnectionString();
 
             try
             {
@@ -40,15 +41,13 @@ namespace KiwiInstaller
 
         public static SqlConnection OpenConnection(string user, string password)
         {
-            // This shares sageConnection with the parameterless overload, so whichever overload
-            // runs first decides the credentials.
+            // This shares sageConnection with the parameterless overload; the given credentials are
+            // set on each open.
             if (sageConnection == null)
             {
-                sageConnection = new SqlConnection
-                {
-                    ConnectionString = GetConnectionString(user, password)
-                };
+                sageConnection = new SqlConnection();
             }
+            sageConnection.ConnectionString = GetConnectionString(user, password);
 
             try
             {

@@ -32,6 +32,8 @@ namespace KiwiInstaller.Clases
             char[] password = new char[15];
 
             char[] caracteres = codigo.ToCharArray();
+            if (caracteres.Length == 0)
+                throw new System.ApplicationException("No se ha encontrado el código de cliente de Sage.");
 
             //Asignamos cada caracter del string al array de chars
 

@@ -51,5 +51,20 @@ namespace KiwiInstaller.Tests
                 Assert.True(asistente.Wizard.lbl_UserKiwi.Visible);
             }
         }
+
+        [Fact]
+        public void UnLoginSinPermisosTrasElAdministradorNoDaElUsuarioPorCreado()
+        {
+            using (var asistente = new Asistente())
+            {
+                Crear(asistente, Servicios.Administrador.UserID, Servicios.Administrador.Password);
+                Assert.True(asistente.Boton("Siguiente").Visible);
+
+                Crear(asistente, "Kiwi", Clases.Utils.GenerarContraseña());
+                Assert.False(asistente.Boton("Siguiente").Visible);
+                Assert.True(asistente.Boton("Cancelar").Enabled);
+                Assert.Same(asistente.Pagina("crearUsuarioKiwi"), asistente.PaginaVisible);
+            }
+        }
     }
 }
