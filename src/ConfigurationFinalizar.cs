@@ -95,7 +95,10 @@ namespace KiwiInstaller
             MainPage.prbLanzandoConector.Visible = false;
             Application.UseWaitCursor = false;
             Application.DoEvents();
-            System.Windows.Forms.MessageBox.Show("El conector ha finalizado correctamente, ya puede cerrar el instalador.", "Ejecución finalizada");
+            if (e.Error != null)
+                System.Windows.Forms.MessageBox.Show("No se ha podido ejecutar el conector: " + e.Error.Message, "Error");
+            else
+                System.Windows.Forms.MessageBox.Show("El conector ha finalizado correctamente, ya puede cerrar el instalador.", "Ejecución finalizada");
         }
     }
 }

@@ -240,6 +240,7 @@ namespace KiwiInstaller
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             process.WaitForExit();
+            process.Dispose();
         }
     }
 }

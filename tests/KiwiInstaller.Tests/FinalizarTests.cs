@@ -33,5 +33,20 @@ namespace KiwiInstaller.Tests
                 Assert.Equal(2, asistente.Mensajes.Count);
             }
         }
+
+        [Fact]
+        public void SiElConectorNoArrancaNoSeDaLaEjecucionPorCorrecta()
+        {
+            Servicios.Ajustes();
+            File.Delete(Path.Combine(Servicios.SagePowerBI, "conector", "KiwiSage.exe"));
+            using (var asistente = new Asistente())
+            {
+                asistente.IrA("Finalizar");
+                asistente.Wizard.btnlanzarprimerupdate.PerformClick();
+                asistente.Procesar(() => asistente.Mensajes.Count == 2);
+                Assert.Equal(2, asistente.Mensajes.Count);
+                Assert.StartsWith("No se ha podido ejecutar el conector", asistente.Mensajes[1]);
+            }
+        }
     }
 }
