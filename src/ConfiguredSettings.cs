@@ -80,8 +80,8 @@ namespace KiwiInstaller
             {
                 // Json.NET builds the object through the public constructor, so defaults come
                 // first and file values then override them. An empty file deserializes to null and
-                // the next line throws.
-                var settings = serializer.Deserialize<ConfiguredSettings>(reader);
+                // gives a fresh instance, as with no file.
+                var settings = serializer.Deserialize<ConfiguredSettings>(reader) ?? new ConfiguredSettings();
                 // Null or empty values are reset to their defaults, so a blank saved field does
                 // not survive a reload.
                 if (string.IsNullOrEmpty(settings.AppPath)) settings.AppPath = DefaultSagePath;

@@ -74,6 +74,11 @@ namespace KiwiInstaller.Tests
             Assert.Equal("cliente", cargados.ClientId);
             Assert.Equal("Sage", cargados.Database);
             Assert.Null(cargados.Account);
+
+            File.WriteAllText(fichero, "");
+            var vacio = ConfiguredSettings.Load();
+            File.Delete(fichero);
+            Assert.Equal(@"C:\LORVOTIX", vacio.AppPath);
         }
     }
 }
