@@ -101,9 +101,9 @@ namespace KiwiInstaller
 
                 int i = 0;
 
-                // A failed connection sets i to 5, so the loop exits after the 10-second pause on
-                // that first pass. A successful connection breaks before the pause, so the loop
-                // body never runs more than once.
+                // A failed connection sets i to 5, so the loop exits on that first pass, before the
+                // 10-second pause. A successful connection breaks too, so the loop body never runs
+                // more than once.
                 while (true)
                 {
                     MainPage.lblInfoProgresbar.Visible = true;
@@ -175,9 +175,9 @@ namespace KiwiInstaller
                         CurrentPage.AllowBack = true;
                     }
                     i++;
-                    Thread.Sleep(10000);
                     if (i >= 3)
                         break;
+                    Thread.Sleep(10000);
                 }
                 // This runs whenever nothing escaped to the outer catch, including after a failed
                 // connection.
@@ -185,6 +185,7 @@ namespace KiwiInstaller
             }
             catch (Exception exc)
             {
+                MessageBox.Show(exc.Message);
                 CurrentPage.ShowCancel = true;
                 CurrentPage.AllowCancel = true;
                 CurrentPage.ShowNext = false;
@@ -252,15 +253,15 @@ namespace KiwiInstaller
         }
 
         /// <summary>
-        /// Progress maximum = distinct workspaces (creation) + 2 per report (publish and share).
-        /// Example: 5 reports in 3 workspaces → 3 + 10 = 13.
+        /// Progress maximum = 2 per distinct workspace (creation and share) + 1 per report (publish).
+        /// Example: 5 reports in 3 workspaces → 6 + 5 = 11.
         /// </summary>
         private void CalcularSteps()
         {
             int c = 0;
-            c += dws.Select(m => m.Workspace).Distinct().Count();
-            //Subir dashboards + compartir
-            c += dws.Count() * 2;
+            c += dws.Select(m => m.Workspace).Distinct().Count() * 2;
+            //Subir dashboards
+            c += dws.Count();
 
             usuariosSage = sage.GetUsers();
             MainPage.pbrPublicarBI.Maximum = c;
@@ -297,8 +298,8 @@ namespace KiwiInstaller
         }
 
         /// <summary>
-        /// One catch covers the whole loop, so an exception in one area silently stops all
-        /// remaining areas.
+        /// One catch covers the whole loop, so an exception in one area stops all remaining areas
+        /// and goes on to the caller, which shows it.
         /// </summary>
         private void CompartirDashboards()
         {
@@ -343,6 +344,7 @@ namespace KiwiInstaller
                         //Si no, agregamos la aplicacion creada en nuestra cuenta en este área como administrador
                         AgregaAplicacionAdmin(api, area,
                             SageIntegrationHelper.GetClientId());
+                        existeClientId = true;
                     }
 
                     //Comprobamos si la cuenta personal de power Bi está agregada en estas áreas como administrador
@@ -377,9 +379,9 @@ namespace KiwiInstaller
                     MainPage.pbrPublicarBI.Increment(1);
                 }
             }
-            catch (Exception ee)
+            catch (Exception)
             {
-
+                throw;
             }
         }
 

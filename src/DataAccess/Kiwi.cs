@@ -36,7 +36,10 @@ namespace KiwiInstaller.DataAccess
                 {
                     throw new Exception("Error en la consulta.", e);
                 }
-                ConnectionManager.closeKiwi(KiwiConnection);
+                finally
+                {
+                    ConnectionManager.closeKiwi(KiwiConnection);
+                }
 
 
             }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Sage.ES.S200c.PowerBI;
 using Xunit;
@@ -18,6 +19,7 @@ namespace KiwiInstaller.Tests
             {
                 asistente.IrA("PublicarPowerBI");
                 asistente.Siguiente();
+                Assert.Single(asistente.Mensajes);
                 Assert.False(asistente.Boton("Siguiente").Visible);
                 Assert.True(asistente.Boton("Cancelar").Visible);
                 Assert.Same(asistente.Pagina("PublicarPowerBI"), asistente.PaginaVisible);
@@ -69,6 +71,19 @@ namespace KiwiInstaller.Tests
             var ids = api.GetWorkspacesIDs();
             foreach (var esperado in esperados)
                 Assert.Equal(esperado.Value, api.GroupUsers((string)ids[esperado.Key]).Select(u => $"{u.identifier} {u.groupUserAccessRight} {u.principalType}").OrderBy(u => u));
+        }
+
+        [Fact]
+        public void SiNoSePuedenLeerLasAreasCompartirFallaEnLugarDeDarsePorHecho()
+        {
+            Servicios.Ajustes();
+            Servicios.TablasSage();
+            Servicios.Sql("DROP TABLE lsysPowerBIAreas");
+            using (var asistente = new Asistente())
+            {
+                var pagina = asistente.Logica<ConfigurationPublicarPowerBI>("PublicarPowerBI");
+                Assert.Throws<TargetInvocationException>(() => asistente.Llamar(pagina, "CompartirDashboards"));
+            }
         }
     }
 }
