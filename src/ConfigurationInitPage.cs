@@ -142,8 +142,9 @@ namespace KiwiInstaller
                         AddMessage(offset, $" instalado");
                         MainPage.LimpiarRam();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        AddMessage(offset, $" no instalado: {ex.Message}");
                     }
 
                 }
@@ -200,12 +201,12 @@ namespace KiwiInstaller
                 }
                 File.WriteAllBytes(path + file, bytes);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MainPage.lblErrorDescarga.Text = "No se puede establecer conexión con el servidor de descarga \npor favor pongase en contacto con su administrador.";
                 MainPage.lblErrorDescarga.Visible = true;
                 Application.DoEvents();
-                throw new Exception(ex.StackTrace);
+                throw;
             }
 
             return true;
@@ -236,7 +237,8 @@ namespace KiwiInstaller
         {
             #region validateDataGateways
 
-            checkInstalled("GatewayComponents", "On-premises data gateway");
+            if (checkInstalled("GatewayComponents", "On-premises data gateway"))
+                return;
 
 
 
@@ -257,7 +259,13 @@ namespace KiwiInstaller
 
             using (var client = new WebClient())
             {
-                client.DownloadFile("https://download.microsoft.com/download/D/A/1/DA1FDDB8-6DA8-4F50-B4D0-18019591E182/GatewayInstall.exe", latestInstaller_file);
+                try
+                {
+                    client.DownloadFile("https://download.microsoft.com/download/D/A/1/DA1FDDB8-6DA8-4F50-B4D0-18019591E182/GatewayInstall.exe", latestInstaller_file);
+                }
+                catch (WebException)
+                {
+                }
 
 
                 if (!File.Exists(latestInstaller_file))
@@ -511,12 +519,12 @@ namespace KiwiInstaller
                     }
                 File.Delete(rutaZip);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MainPage.lblErrorDescarga.Text = "No se puede establecer conexión con el servidor de descarga \npor favor pongase en contacto con su administrador.";
                 MainPage.lblErrorDescarga.Visible = true;
                 Application.DoEvents();
-                throw new Exception(ex.StackTrace);
+                throw;
             }
 
             return true;
@@ -537,7 +545,8 @@ namespace KiwiInstaller
                 $"\n{mensaje}{MainPage.lblInitPageOutput.Text}";
             MainPage.lblInitPageOutput.Refresh();
 
-            return mensaje.Length;
+            // El texto del paso va tras el salto de línea inicial y el mensaje
+            return mensaje.Length + 1;
         }
 
         private void AddMessage(int startIndex, string info)

@@ -94,7 +94,7 @@ namespace KiwiInstaller.Clases
             }
             catch (Exception)
             {
-                return true;
+                return false;
             }
             return true;
         }
@@ -144,9 +144,9 @@ namespace KiwiInstaller.Clases
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.StackTrace);
+                throw;
             }
             return true;
 
@@ -328,11 +328,17 @@ namespace KiwiInstaller.Clases
         public Boolean ComprobarTablasCompartidas()
         {
             sageConnection = ConnectionManager.OpenConnection();
-            SqlCommand sql = new SqlCommand(@"select * from lsysgrupotabla", sageConnection);
-            SqlDataReader sqlReader = sql.ExecuteReader();
-            bool grupo = sqlReader.HasRows;
-            ConnectionManager.CloseConnection();
-            return grupo;
+            try
+            {
+                SqlCommand sql = new SqlCommand(@"select * from lsysgrupotabla", sageConnection);
+                SqlDataReader sqlReader = sql.ExecuteReader();
+                bool grupo = sqlReader.HasRows;
+                return grupo;
+            }
+            finally
+            {
+                ConnectionManager.CloseConnection();
+            }
         }
         #endregion
 

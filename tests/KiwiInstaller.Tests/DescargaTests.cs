@@ -1,5 +1,6 @@
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
 using KiwiInstaller.Clases;
 using Xunit;
 
@@ -60,6 +61,14 @@ namespace KiwiInstaller.Tests
                 Assert.False(File.Exists(Path.Combine(Servicios.SagePowerBI, carpeta, "fuera.txt")));
             }
             Assert.False(File.Exists(Path.Combine(Servicios.SagePowerBI, "fuera.txt")));
+        }
+
+        [Fact]
+        public void SinRespuestaDelServidorLosConectoresNoSeDanPorDescargados()
+        {
+            var descarga = new DescargarComponentes();
+            typeof(DescargarComponentes).GetField("urlAPI", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(descarga, "http://127.0.0.1:1/api/kiwiapi/");
+            Assert.False(descarga.GuardarConector());
         }
     }
 }
