@@ -32,8 +32,10 @@ namespace KiwiInstaller
                     PowerShellInstance.Streams.Progress.DataAdded += Progress_DataAdded;
 
                     Collection<PSObject> psOutput = PowerShellInstance.Invoke();                    
-                    // HadErrors is not checked, so any first output is returned. If there is no
-                    // output at all, psOutput[0] throws ArgumentOutOfRangeException.
+                    // A script that wrote errors throws its first error; otherwise the first output
+                    // is returned.
+                    if (PowerShellInstance.HadErrors)
+                        throw new ApplicationException(PowerShellInstance.Streams.Error[0].ToString());
                     return psOutput[0].ToString();
                 }
             }

@@ -33,8 +33,10 @@ namespace KiwiInstaller
                 PowerShellInstance.Streams.Progress.DataAdded += Progress_DataAdded;
 
                 Collection<PSObject> psOutput = PowerShellInstance.Invoke();
-                // Returns the first output as text. With no output, psOutput[0] throws
-                // ArgumentOutOfRangeException, and script errors are not checked.
+                // A script that wrote errors throws its first error; otherwise the first output is
+                // returned as text.
+                if (PowerShellInstance.HadErrors)
+                    throw new ApplicationException(PowerShellInstance.Streams.Error[0].ToString());
                 return psOutput[0].ToString();
             }
         }

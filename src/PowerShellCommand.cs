@@ -27,9 +27,10 @@ namespace KiwiInstaller
         {
             MemoryStream ms = new MemoryStream(_receiver);
 
-            // The buffer holds 16384 characters and only one Read is made. The array is then
-            // trimmed to the number of characters that Read returned.
-            char[] _ScriptContenido = new char[16384];
+            // The buffer holds as many characters as the script has bytes, never fewer than its
+            // characters, and one Read fills it to the end. The array is then trimmed to the number
+            // of characters that Read returned.
+            char[] _ScriptContenido = new char[_receiver.Length];
             // StreamReader picks the encoding from a byte order mark, or uses UTF-8 when there is
             // none.
             using (StreamReader sr = new StreamReader(ms))

@@ -38,7 +38,7 @@ namespace KiwiInstaller.Clases
                 {
                     try
                     {
-                        HttpResponseMessage response = client.GetAsync(candidato).Result;
+                        HttpResponseMessage response = client.GetAsync(candidato).GetAwaiter().GetResult();
                         if (response != null && response.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             url = candidato;

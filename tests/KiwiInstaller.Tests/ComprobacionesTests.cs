@@ -32,5 +32,13 @@ namespace KiwiInstaller.Tests
                 Assert.False(asistente.Boton("Siguiente").Visible);
             }
         }
+
+        [Fact]
+        public void UnGuionDePowerShellLargoSeCargaEntero()
+        {
+            string guion = new string('#', 20000);
+            var paso = new CheckNetCore(System.Text.Encoding.UTF8.GetBytes(guion));
+            Assert.Equal(guion.Length, ((string)typeof(PowerShellCommand).GetMethod("LoadScript", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(paso, null)).Length);
+        }
     }
 }
