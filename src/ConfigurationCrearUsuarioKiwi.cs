@@ -268,57 +268,9 @@ namespace KiwiInstaller
 
         private string GenerarContraseña()
         {
-            Sage.ES.S200c.PowerBI.Connector SageConnector200 = new Sage.ES.S200c.PowerBI.Connector();
-            string customerCode = SageConnector200.GetCustomerCode();
-
-            // Inicia un array caracteres de 15 dígitos tomando los dígitos de customerCode
-            char[] outputCharArray = new char[15];
-            char[] inputCharArray = customerCode.ToCharArray();
-            if (inputCharArray.Length == 0)
-                throw new ApplicationException("No se ha encontrado el código de cliente de Sage.");
-
-            // Rellena los caracteres de la contraseña
-            for (int i = 0; i < outputCharArray.Length; i++)
-            {
-                int j = i;
-                while (j >= inputCharArray.Length)
-                    j -= inputCharArray.Length;
-
-                // Aumenta, disminuye o no varía el índice de customerCode
-                if (EsPrimo(i))
-                {
-                    outputCharArray[i] = (char)(inputCharArray[j] + 10);
-                }
-                else if ((i % 2) == 0)
-                {
-                    outputCharArray[i] = (char)(inputCharArray[j] + 1);
-                }
-                else
-                {
-                    outputCharArray[i] = (char)(inputCharArray[j] - 6);
-                }
-            }
-
-            // Obtiene la contraseña
-            string contraseña = new string(outputCharArray);
-
-            // Sustituye cualquier apóstrofo (') en la contraseña por dos apóstrofos ('')
-            contraseña = contraseña.Replace("'", "''");
-            return contraseña;
-        }
-
-        private bool EsPrimo(int numero)
-        {
-            if (numero <= 1)
-                return false;
-
-            for (int i = 2; i * i <= numero; i++)
-            {
-                if (numero % i == 0)
-                    return false;
-            }
-
-            return true;
+            // La misma contraseña con la que ConnectionManager.openKiwi abre la conexión de Kiwi;
+            // cualquier apóstrofo (') se sustituye por dos ('') para la sentencia SQL
+            return Clases.Utils.GenerarContraseña().Replace("'", "''");
         }
 
         /// <summary>
