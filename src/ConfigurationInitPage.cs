@@ -223,17 +223,17 @@ namespace KiwiInstaller
 
         private bool ComprobarEspacioLibre()
         {
-            var gb = DriveInfo.GetDrives().Single(x => x.Name.StartsWith("C:"));
-            if (!gb.IsReady)
+            var unidad = DriveInfo.GetDrives().Single(x => x.Name.StartsWith("C:"));
+            if (!unidad.IsReady)
                 return false;
-            if (gb.AvailableFreeSpace / 1048576L / 1000L < 2)
+            if (unidad.AvailableFreeSpace / 1048576L / 1000L < 2)
                 return false;
 
             return true;
         }
 
 
-        private void InstallDatagateways(int c, bool personal)
+        private void InstallDatagateways(int offset, bool personal)
         {
             #region validateDataGateways
 
@@ -389,11 +389,11 @@ namespace KiwiInstaller
             _Process.Start();
         }
 
-        private string Encrypt(string value, string password, string salt)
+        private string Encrypt(string value, string exponente, string modulo)
         {
             var csp = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
             csp.FromXmlString("<RSAKeyValue><Exponent>" +
-                password + "</Exponent><Modulus>" + salt + "</Modulus></RSAKeyValue>");
+                exponente + "</Exponent><Modulus>" + modulo + "</Modulus></RSAKeyValue>");
 
             var bytestoEncrypt = System.Text.Encoding.ASCII.GetBytes(value);
             return Convert.ToBase64String(csp.Encrypt(bytestoEncrypt, false));

@@ -21,13 +21,13 @@ namespace KiwiInstaller.DataAccess
                         sql,
                         KiwiConnection);
                     cmd.CommandTimeout = 0;
-                    SqlDataReader lector_cuentas = cmd.ExecuteReader();
-                    if (lector_cuentas.HasRows)
+                    SqlDataReader lector = cmd.ExecuteReader();
+                    if (lector.HasRows)
                     {
 
-                        while (lector_cuentas.Read())
+                        while (lector.Read())
                         {
-                            list.Add(lector_cuentas[0]);
+                            list.Add(lector[0]);
                         }
                     }
 
