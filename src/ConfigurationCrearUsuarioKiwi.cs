@@ -94,17 +94,16 @@ namespace KiwiInstaller
 
         private int AddMessageNewLine(string info)
         {
-            var message = $"{info}";
-            MainPage.lblInitPageOutput.Text = $"\n{message}{MainPage.lblInitPageOutput.Text}";
+            MainPage.lblInitPageOutput.Text = $"\n{info}{MainPage.lblInitPageOutput.Text}";
             MainPage.lblInitPageOutput.Refresh();
 
             // Tamaño de la linea agregada
-            return message.Length;
+            return info.Length;
         }
 
         private void AddMessage(int startIndex, string info)
         {
-            MainPage.lblInitPageOutput.Text = MainPage.lblInitPageOutput.Text.Insert(startIndex, $"{info}");
+            MainPage.lblInitPageOutput.Text = MainPage.lblInitPageOutput.Text.Insert(startIndex, info);
             MainPage.lblInitPageOutput.Refresh();
         }
 

@@ -540,19 +540,18 @@ namespace KiwiInstaller
 
         private int AddMessageNewLine(string info)
         {
-            var mensaje = $"{info}";
             MainPage.lblInitPageOutput.Text =
-                $"\n{mensaje}{MainPage.lblInitPageOutput.Text}";
+                $"\n{info}{MainPage.lblInitPageOutput.Text}";
             MainPage.lblInitPageOutput.Refresh();
 
             // El texto del paso va tras el salto de línea inicial y el mensaje
-            return mensaje.Length + 1;
+            return info.Length + 1;
         }
 
         private void AddMessage(int startIndex, string info)
         {
             MainPage.lblInitPageOutput.Text =
-                MainPage.lblInitPageOutput.Text.Insert(startIndex, $"{info}");
+                MainPage.lblInitPageOutput.Text.Insert(startIndex, info);
             MainPage.lblInitPageOutput.Refresh();
         }
 

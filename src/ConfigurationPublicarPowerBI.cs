@@ -207,7 +207,7 @@ namespace KiwiInstaller
             request.AddHeader("CustomerCode", sage.GetCustomerCode());
             request.AddHeader("Version", sage.GetVersion());
             request.AddHeader("TipoProducto", SageIntegrationHelper.GetTipoProducto());
-            var responde = client.Execute(request);
+            client.Execute(request);
         }
         
         private void CambiarParametros()
@@ -292,9 +292,7 @@ namespace KiwiInstaller
 
         private void CambiarOrigenDeDatos()
         {
-            string cadenaConexion = "";
-            cadenaConexion = sage.ConnectionString();
-            api.configureDatagateways(cadenaConexion, hashWorkspaces);
+            api.configureDatagateways(sage.ConnectionString(), hashWorkspaces);
         }
 
         /// <summary>
@@ -543,12 +541,11 @@ namespace KiwiInstaller
         /// </summary>
         private int AddMessageNewLine(string info)
         {
-            string userMessage = string.Format("{0}", info);
-            MainPage.lblPublicarPageOutput.Text = string.Format("\n{0}{1}", userMessage,
+            MainPage.lblPublicarPageOutput.Text = string.Format("\n{0}{1}", info,
                 MainPage.lblPublicarPageOutput.Text);
             MainPage.lblPublicarPageOutput.Refresh();
 
-            return userMessage.Length;
+            return info.Length;
         }
 
         /// <summary>
@@ -557,7 +554,7 @@ namespace KiwiInstaller
         /// </summary>
         private void AddMessage(int startIndex, string info)
         {
-            MainPage.lblInitPageOutput.Text = MainPage.lblInitPageOutput.Text.Insert(startIndex, string.Format("{0}", info));
+            MainPage.lblInitPageOutput.Text = MainPage.lblInitPageOutput.Text.Insert(startIndex, info);
             MainPage.lblInitPageOutput.Refresh();
         }
 

@@ -22,8 +22,6 @@ namespace KiwiInstaller
             if (string.IsNullOrWhiteSpace(context.HostName))
                 throw new ArgumentNullException("hostName");           
 
-            string strWorkPath = Path.GetFullPath(".");
-            
             try
             {
                 using (PowerShell PowerShellInstance = PowerShell.Create())
